@@ -257,7 +257,7 @@ public class GamePlayControl : MonoBehaviour {
             }
         }
 
-        for(int i = 0; i < listIslandActive.Count; i++) {
+        for(int i = listIslandActive.Count - 1; i >= 0; i--) {
             Island island = listIslandActive[i];
             // Islands more than 6 units behind the camera go back to the pool with their
             // decorations and stars released.

@@ -1,0 +1,4 @@
+public enum AudioClipType {
+    AC_MAIN_MUSIC,
+    AC_SFX
+}

@@ -231,11 +231,8 @@ namespace UnityEngine {
             }
             t.frame = frame + 1;
             t.due = Time.time;
-            if(t.routine.Current is WaitForSeconds w) {
-                t.due += w.seconds;
-            }
-            else if(t.routine.Current is WaitForSecondsRealtime r) {
-                t.due += r.seconds;
+            if(t.routine.Current is YieldInstruction wait) {
+                t.due += wait.seconds;
             }
         }
 

@@ -198,17 +198,18 @@ namespace UnityEngine {
         }
     }
 
-    public class WaitForSeconds {
+    /// <summary>A coroutine step that resumes after some seconds.</summary>
+    public class YieldInstruction {
         internal float seconds;
+    }
 
+    public class WaitForSeconds : YieldInstruction {
         public WaitForSeconds(float seconds) {
             this.seconds = seconds;
         }
     }
 
-    public class WaitForSecondsRealtime {
-        internal float seconds;
-
+    public class WaitForSecondsRealtime : YieldInstruction {
         public WaitForSecondsRealtime(float seconds) {
             this.seconds = seconds;
         }

@@ -238,12 +238,12 @@ public class GamePlayControl : MonoBehaviour {
     /// <summary>
     /// Called once per second. Floors and backgrounds that fall more than half a screen plus half
     /// their width behind the camera are moved to the far right end, so three copies form an
-    /// endless strip. pixelWidth / 200 is integer division, so a 1080-pixel screen gives 5 units.
+    /// endless strip. pixelWidth / 200f is half the screen in units, 5.4 for a 1080-pixel screen.
     /// </summary>
     public void UpdatePosition() {
         for(int i = 0; i < maxComponentCount; i++) {
             Floor floor = listFloors[i];
-            if(floor.transform.position.x < Camera.main.transform.position.x - Camera.main.pixelWidth / 200 - floor.floorWidth / 2) {
+            if(floor.transform.position.x < Camera.main.transform.position.x - Camera.main.pixelWidth / 200f - floor.floorWidth / 2) {
                 floor.RandomFloor(false);
                 // The floor is re-rolled before moving, so its new width is used when placing its
                 // centre right after the current rightmost edge.
@@ -252,7 +252,7 @@ public class GamePlayControl : MonoBehaviour {
 
             GameObject background = listBackground[i];
             // 7.2 is the background tile width used everywhere in this file.
-            if(background.transform.position.x < Camera.main.transform.position.x - Camera.main.pixelWidth / 200 - 7.2f / 2) {
+            if(background.transform.position.x < Camera.main.transform.position.x - Camera.main.pixelWidth / 200f - 7.2f / 2) {
                 background.transform.position = new Vector3(getBackgroundMaxX(), 0, 0);
             }
         }

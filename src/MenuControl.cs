@@ -73,7 +73,7 @@ public class MenuControl : MonoBehaviour {
     void UpdatePosition() {
         for(int i = 0; i < maxComponentCount; i++) {
             GameObject background = listBackground[i];
-            if(background.transform.position.x < Camera.main.transform.position.x - Camera.main.pixelWidth / 200 - 7.2f / 2) {
+            if(background.transform.position.x < Camera.main.transform.position.x - Camera.main.pixelWidth / 200f - 7.2f / 2) {
                 background.transform.position = new Vector3(getBackgroundMaxX(), 0, 0);
             }
 

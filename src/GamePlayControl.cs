@@ -362,11 +362,11 @@ public class GamePlayControl : MonoBehaviour {
         // each.
         for(int i = 0; i < maxComponentCount; i++) {
             backgroundGroup.transform.SetParent(GameControler.currentRoom.transform);
-            bg = Instantiate(backgroundPrefap, new Vector3(7.2f * i, 0), Quaternion.Euler(0, 0, 0), backgroundGroup.transform);
+            bg = Instantiate(backgroundPrefap, new Vector3(7.2f * i, 0), zeroQuat, backgroundGroup.transform);
             listBackground.Add(bg);
 
             floorGroup.transform.SetParent(GameControler.currentRoom.transform);
-            floorObj = Instantiate(floorPrefap, new Vector3(-2f, -4.7f), Quaternion.Euler(0, 0, 0), floorGroup.transform);
+            floorObj = Instantiate(floorPrefap, new Vector3(-2f, -4.7f), zeroQuat, floorGroup.transform);
             _floor = floorObj.GetComponent<Floor>();
             // Only the first floor is rolled with true.
             _floor.RandomFloor(i == 0 ? true : false);
@@ -383,7 +383,7 @@ public class GamePlayControl : MonoBehaviour {
 
             islandGroup.transform.SetParent(GameControler.currentRoom.transform);
             for(int j = 0; j < PrefapDefine.instance.islandPrefaps.Length; j++) {
-                islandObj = Instantiate(PrefapDefine.instance.islandPrefaps[j], isLandStartPos, Quaternion.Euler(0, 0, 0), islandGroup.transform);
+                islandObj = Instantiate(PrefapDefine.instance.islandPrefaps[j], isLandStartPos, zeroQuat, islandGroup.transform);
                 islandObj.name = "Island_" + i + "_" + j;
                 _island = islandObj.GetComponent<Island>();
                 listIsland.Add(_island);

@@ -52,8 +52,8 @@ public class MenuControl : MonoBehaviour {
     /// </summary>
     public void UnlockPlane() {
         Debug.Log("Unlock skin");
-        bool locked = isPlaneUnlocked((int)GameControler.instance.currentPlaneSkin);
-        if(!locked) {
+        bool unlocked = isPlaneUnlocked((int)GameControler.instance.currentPlaneSkin);
+        if(!unlocked) {
             int needStarToUnlockPlane = ((int)GameControler.instance.currentPlaneSkin * 100);
             if(GameManager.dataSave.star >= needStarToUnlockPlane) {
                 GameManager.dataSave.star -= needStarToUnlockPlane;

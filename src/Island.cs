@@ -98,9 +98,9 @@ public class Island : MonoBehaviour {
         if(createStar) {
             // Stars sit either 0.5 below the island's origin or 0.5 above its height; star count
             // equals the rounded width.
-            float _oX = Random.Range(1, 100) > 50 ? -0.5f : height + 0.5f;
-            int _l = Mathf.RoundToInt(width);
-            starGroup = GamePlayControl.instance.CreateStarGroup(new Vector3(transform.position.x, transform.position.y + _oX, 0), _l);
+            float _offsetY = Random.Range(1, 100) > 50 ? -0.5f : height + 0.5f;
+            int _length = Mathf.RoundToInt(width);
+            starGroup = GamePlayControl.instance.CreateStarGroup(new Vector3(transform.position.x, transform.position.y + _offsetY, 0), _length);
         }
     }
 

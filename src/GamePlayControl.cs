@@ -160,8 +160,8 @@ public class GamePlayControl : MonoBehaviour {
 
     int colsCount;
     bool haveObstacles = false;//Có obstacle trong vùng này không
-    int c = 0;
-    int c1 = 0;
+    int retryCount = 0;
+    int retryRound = 0;
     /// <summary>
     /// Takes a random pooled island and places it 10 units ahead of the camera at a height where a
     /// 4 x 2.5 probe area finds no collider tagged "Obstacles". Nothing spawns while the pool is
@@ -183,8 +183,8 @@ public class GamePlayControl : MonoBehaviour {
                 System.Array.Clear(cols, 0, cols.Length);
                 colsCount = Physics2D.OverlapAreaNonAlloc(new Vector2(newpos.x, newpos.y), new Vector2(newpos.x + 4, newpos.y + 2.5f), cols);
 
-                c = 0;
-                c1 = 0;
+                retryCount = 0;
+                retryRound = 0;
                 haveObstacles = false;
                 for(int i = 0; i < cols.Length; i++) {
                     if(cols[i] != null && cols[i].gameObject.tag == "Obstacles") {
@@ -211,13 +211,13 @@ public class GamePlayControl : MonoBehaviour {
                             break;
                         }
                     }
-                    c++;
+                    retryCount++;
                     // Caps the search at about 121 attempts; after that the island is placed at
                     // the last tried spot even if it overlaps.
-                    if(c > 10) {
-                        c = 0;
-                        c1++;
-                        if(c1 > 10) {
+                    if(retryCount > 10) {
+                        retryCount = 0;
+                        retryRound++;
+                        if(retryRound > 10) {
                             break;
                         }
                     }

@@ -133,27 +133,27 @@ public class GameControler : MonoBehaviour
         float minTotalWidth = GamePlayControl.instance.getBackgroundMinX();
         // Iterates a copy, because removing from listIslandActive while enumerating it would
         // throw.
-        foreach (Island a in GamePlayControl.instance.listIslandActive.ToArray())
+        foreach (Island island in GamePlayControl.instance.listIslandActive.ToArray())
         {
-            GamePlayControl.instance.listIsland.Add(a);
-            GamePlayControl.instance.listIslandActive.Remove(a);
-            a.gameObject.transform.position = GamePlayControl.instance.isLandStartPos;
-            a.RemoveAllComponent();
+            GamePlayControl.instance.listIsland.Add(island);
+            GamePlayControl.instance.listIslandActive.Remove(island);
+            island.gameObject.transform.position = GamePlayControl.instance.isLandStartPos;
+            island.RemoveAllComponent();
         }
 
         for (int i = 0; i < GamePlayControl.instance.listFloors.Count; i++)
         {
-            Floor a  = GamePlayControl.instance.listFloors[i];
+            Floor floor = GamePlayControl.instance.listFloors[i];
             // Floors and backgrounds shift left by the same amount, which keeps their layout while
             // the scene returns toward the origin.
-            a.gameObject.transform.position = new Vector3(a.gameObject.transform.position.x - minTotalWidth, a.gameObject.transform.position.y, 0);
+            floor.gameObject.transform.position = new Vector3(floor.gameObject.transform.position.x - minTotalWidth, floor.gameObject.transform.position.y, 0);
         }
 
         //move all back
         for (int i = 0; i < GamePlayControl.instance.listBackground.Count; i++)
         {
-            GameObject b = GamePlayControl.instance.listBackground[i];
-            b.transform.position = new Vector3(b.transform.position.x - minTotalWidth, b.transform.position.y, 0);
+            GameObject background = GamePlayControl.instance.listBackground[i];
+            background.transform.position = new Vector3(background.transform.position.x - minTotalWidth, background.transform.position.y, 0);
         }
 
         Camera.main.transform.position = new Vector3(0, 0, -10);
